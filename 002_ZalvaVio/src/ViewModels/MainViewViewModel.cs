@@ -1,0 +1,10 @@
+namespace ZalvaVio.ViewModels
+{
+    public class MainViewViewModel : BaseViewModel
+    {
+        public MainViewViewModel()
+        {
+            Title = "Wolf of Events";
+        }
+    }
+}
