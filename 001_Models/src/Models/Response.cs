@@ -48,6 +48,35 @@ namespace Models.Models
         }
     }
 
+    public class UpdatedAt
+    {
+        public string date { get; set; }
+
+        public int timezone_type { get; set; }
+
+        public string timezone { get; set; }
+
+        public UpdatedAt()
+        {
+        }
+    }
+
+    public class TicketOption
+    {
+        public TicketOption()
+        {
+        }
+    }
+
+    public class User
+    {
+        public string fullName { get; set; }
+
+        public User()
+        {
+        }
+    }
+
     public class EventObject
     {
         public int id { get; set; }
@@ -110,7 +139,7 @@ namespace Models.Models
 
         public string uniqid { get; set; }
 
-        public CreatedAt createdAt { get; set; }
+        public CreatedAt2 createdAt { get; set; }
 
         public string payerIp { get; set; }
 

@@ -9,7 +9,6 @@ using ZXing;
 using Models.Models;
 using Models.Utils;
 using Xamarin.Forms;
-using ZXing.Mobile;
 using ZXing.Net.Mobile.Forms;
 using Plugin.Vibrate;
 

@@ -1,6 +1,3 @@
-using Logic.Handlers;
-using Logic.Logic;
-using Models.DTOs;
 using Plugin.Vibrate;
 using Models.Models;
 using ZalvaVio.DependencyInterfaces;

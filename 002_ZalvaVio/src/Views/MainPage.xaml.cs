@@ -1,4 +1,5 @@
 using ZalvaVio.DependencyInterfaces;
+using Models.Enums;
 using Models.Models;
 using Models.Utils;
 using System;
