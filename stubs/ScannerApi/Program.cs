@@ -72,7 +72,7 @@ app.MapPost("/api/scan-ticket/{uniqid}", (string uniqid, AdmitRequest admit, Htt
         var left = (int)purchase["quantity"]!;
         if (!int.TryParse(admit.quantity, out var count) || count < 1 || count > left)
         {
-            return Results.Text($"Quantity must be a whole number from 1 to {left}", statusCode: 400);
+            return Results.Text($"Cannot admit {admit.quantity}: {left} left", statusCode: 400);
         }
         purchase["quantity"] = left - count;
         purchase["histories"]!.AsArray().Add(new JsonObject
