@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using LogicCollection;
 using Newtonsoft.Json.Linq;
 using PhoneHost;
@@ -182,7 +183,7 @@ namespace ZalvaVio.Tests
         }
 
         [Fact]
-        public void AdmittingLowersTheQuantityAndAddsAHistoryRow()
+        public async Task AdmittingLowersTheQuantityAndAddsAHistoryRow()
         {
             LogIn("{\"vibrate\": true}");
             Do("tap Scan ticket", "scan T-1003");
@@ -196,10 +197,11 @@ namespace ZalvaVio.Tests
             Assert.Contains("== Scan new ticket code ==", screen);
             Do("back");
             Assert.Contains("No. of tickets available: 2", screen);
-            Assert.Equal(2, screen.Split(Environment.NewLine).Count(line => line.StartsWith("- 1 |") || line.StartsWith("- 2 |")));
+            Assert.Equal(2, screen.Split(Environment.NewLine).Count(line => line.StartsWith("- ")));
+            Assert.Contains($"- 1 | {DateTime.Now:yyyy-MM-dd}", screen);
 
-            var token = LoginHandler.Login("door@events.example", "door-2026").Result.CurrentObject.Token;
-            Assert.True(TransactionHandler.SendTicket("T-1003", "1", token).Result.IsSuccess);
+            var token = (await LoginHandler.Login("door@events.example", "door-2026")).CurrentObject.Token;
+            Assert.True((await TransactionHandler.SendTicket("T-1003", "1", token)).IsSuccess);
             Do("tap Accept ticket");
             Assert.Contains("! Error: Cannot admit 2: 1 left [OK]", screen);
         }
