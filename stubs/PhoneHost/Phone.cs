@@ -102,7 +102,7 @@ namespace PhoneHost
             }
             catch (Exception ex) when (ex is KeyNotFoundException || ex is NullReferenceException || ex is InvalidCastException || ex is FormatException || ex is ArgumentOutOfRangeException)
             {
-                return $"? cannot {action} here\n{Screen()}";
+                return $"? cannot {action} here{Environment.NewLine}{Screen()}";
             }
 
             return Settle();
@@ -136,7 +136,7 @@ namespace PhoneHost
             return last ?? Screen();
         }
 
-        public string Screen()
+        string Screen()
         {
             taps.Clear();
             entries.Clear();
