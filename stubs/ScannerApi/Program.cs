@@ -1,14 +1,27 @@
 // Stands in for the ticket server at the URLs in Models.Utils.Constants, which can't be had here.
 // It follows ../shared/scanner-api.md: accounts and purchases come from data.json beside it and
-// are held in memory; the app reaches it through HTTP_PROXY=http://127.0.0.1:5080.
+// are held in memory; the app reaches it through HTTPS_PROXY=http://127.0.0.1:5080, which opens a
+// tunnel with CONNECT, and trusts the certificate that it writes at start through SSL_CERT_FILE.
+using System.Net;
 using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
 using System.Text.Json.Nodes;
+using Microsoft.AspNetCore.Connections;
 
 var builder = WebApplication.CreateBuilder(args);
-if (builder.Configuration["urls"] == null)
+var address = new Uri(builder.Configuration["urls"] ?? "http://127.0.0.1:5080");
+var request = new CertificateRequest("CN=scanner-api.example", ECDsa.Create(), HashAlgorithmName.SHA256);
+var names = new SubjectAlternativeNameBuilder();
+names.AddDnsName("scanner-api.example");
+request.CertificateExtensions.Add(names.Build());
+var certificate = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(1));
+File.WriteAllText(builder.Configuration["cert"] ?? "scanner-api.crt", certificate.ExportCertificatePem());
+builder.WebHost.ConfigureKestrel(kestrel => kestrel.Listen(IPAddress.Parse(address.Host), address.Port, listen =>
 {
-    builder.WebHost.UseUrls("http://127.0.0.1:5080");
-}
+    listen.Use(Tunnel);
+    listen.UseHttps(certificate);
+}));
 builder.Services.ConfigureHttpJsonOptions(options => options.SerializerOptions.PropertyNamingPolicy = null);
 var app = builder.Build();
 
@@ -86,6 +99,31 @@ app.MapPost("/api/scan-ticket/{uniqid}", (string uniqid, AdmitRequest admit, Htt
 });
 
 app.Run();
+
+// Answers the proxy's CONNECT, after which TLS and the requests run on the same connection; any
+// other first request is plain HTTP, which the server does not take.
+ConnectionDelegate Tunnel(ConnectionDelegate next) => async connection =>
+{
+    var input = connection.Transport.Input;
+    while (true)
+    {
+        var read = await input.ReadAsync();
+        var head = Encoding.ASCII.GetString(read.Buffer);
+        var end = head.IndexOf("\r\n\r\n");
+        if (end >= 0 && head.StartsWith("CONNECT "))
+        {
+            input.AdvanceTo(read.Buffer.GetPosition(end + 4));
+            await connection.Transport.Output.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 200 Connection established\r\n\r\n"));
+            await next(connection);
+            return;
+        }
+        if (end >= 0 || read.IsCompleted)
+        {
+            return;
+        }
+        input.AdvanceTo(read.Buffer.Start, read.Buffer.End);
+    }
+};
 
 record LoginRequest(string? username, string? password);
 

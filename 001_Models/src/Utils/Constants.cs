@@ -12,13 +12,13 @@ namespace Models.Utils
         /// All four endpoint URLs end with a slash so that an id or path segment can be appended
         /// directly; keep the trailing slash when editing.
         /// </summary>
-        public static readonly string BASE_URL = "http://scanner-api.example/api/ticket/";
+        public static readonly string BASE_URL = "https://scanner-api.example/api/ticket/";
 
-        public static readonly string HISTORY_URL = "http://scanner-api.example/api/scan-ticket/";
+        public static readonly string HISTORY_URL = "https://scanner-api.example/api/scan-ticket/";
 
-        public static readonly string AUTH_URL = "http://scanner-api.example/api/token/";
+        public static readonly string AUTH_URL = "https://scanner-api.example/api/token/";
 
-        public static readonly string EVENT_URL = "http://scanner-api.example/api/tickets/";
+        public static readonly string EVENT_URL = "https://scanner-api.example/api/tickets/";
 
         public static readonly string SETTINGS_TITLE = "Settings";
 
