@@ -109,7 +109,7 @@ namespace ZalvaVio.ViewModels
                                             NavigationPage navigationPage = (NavigationPage)Application.Current.MainPage;
                                             MainPage mainPage = (MainPage)navigationPage.RootPage;
 
-                                            if (Device.RuntimePlatform == "Android")
+                                            if (Device.RuntimePlatform == Device.Android)
                                             {
                                                 // A short wait after the scanner pop, before
                                                 // touching the detail stack on Android.

@@ -74,7 +74,7 @@ namespace ZalvaVio.Views
 					{
 						IsPresented = false;
 
-						if (Device.RuntimePlatform == "Android")
+						if (Device.RuntimePlatform == Device.Android)
 							await Task.Delay(200);
 
 						DependencyService.Get<IAlertHandler>().ShowAboutDialog();
@@ -98,7 +98,7 @@ namespace ZalvaVio.Views
 					var page = (Page)Activator.CreateInstance(item.TargetType);
 					page.Title = item.Title;
 
-					if (Device.RuntimePlatform == "Android")
+					if (Device.RuntimePlatform == Device.Android)
 					{
 						await Task.Delay(200);
 						// The new page goes beneath the current root and the pop leaves it as the
