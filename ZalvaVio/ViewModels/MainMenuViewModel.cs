@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using Models.Enums;
 using Models.Models;
 using ZalvaVio.DependencyInterfaces;
 using Xamarin.Forms;
@@ -55,9 +56,9 @@ namespace ZalvaVio.ViewModels
                 new MainPageMenuItem(typeof(TransactionPage)) { Id = 0, Title = "Get transaction" },
                 new MainPageMenuItem(typeof(SettingsPage)) { Id = 1, Title = "Settings" },
                 new MainPageMenuItem(typeof(LicensePage)) { Id = 2, Title = "Licenses" },
-                new MainPageMenuItem(typeof(MainPageDetail)) { Id = 3, Title = "Go to website" },
-                new MainPageMenuItem(typeof(MainPageDetail)) { Id = 4, Title = "About" },
-                new MainPageMenuItem(typeof(LoginPage)) { Id = 5, Title = "Logout" },
+                new MainPageMenuItem(typeof(MainPageDetail)) { Id = (int)MainpageMenuItem.Community, Title = "Go to website" },
+                new MainPageMenuItem(typeof(MainPageDetail)) { Id = (int)MainpageMenuItem.AppInfo, Title = "About" },
+                new MainPageMenuItem(typeof(LoginPage)) { Id = (int)MainpageMenuItem.LogOut, Title = "Logout" },
             });
 
             UserName = GetStringSettings(Constants.USERNAME);
